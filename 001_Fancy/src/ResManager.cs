@@ -48,8 +48,8 @@ public class ResManager
             // starts as exactly the preset entries.
             for (int i = 0; i < Configuration.HeroDataPresetList.Count; i++)
             {
-                var data = new HeroData();
-                data = Configuration.HeroDataPresetList[i];
+                // A copy, so that editing a hero leaves its preset as bundled for a reset.
+                var data = JsonMapper.ToObject<HeroData>(JsonMapper.ToJson(Configuration.HeroDataPresetList[i]));
                 list.Add(data);
             }
             Configuration.HeroDataList.AddRange(list);

@@ -10,7 +10,7 @@ public delegate void StickerDeleteDelegate (StickerController stc);
 /// One placed sticker: its hints are visible only while it is selected, and touches and deletes go
 /// to the delegates set by LuBanController.
 /// </summary>
-public class StickerController : MonoBehaviour, UnityEngine.EventSystems.IPointerDownHandler
+public class StickerController : MonoBehaviour, UnityEngine.EventSystems.IPointerDownHandler, UnityEngine.EventSystems.IDragHandler
 {
 	private bool _selected;
 
@@ -59,6 +59,11 @@ public class StickerController : MonoBehaviour, UnityEngine.EventSystems.IPointe
 		if (touchDelegate != null) {
 			touchDelegate (this);
 		}
+	}
+
+	public void OnDrag (UnityEngine.EventSystems.PointerEventData eventData)
+	{
+		Shift (eventData.delta);
 	}
 
 	#endregion

@@ -1,4 +1,3 @@
-using JsonAndXmlReader;
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>
@@ -100,9 +99,9 @@ public class UI_HeroEditCompile : MonoBehaviour
             HeroEditManager.inis.GetHeadImgInLocal(headData.head, (sp) =>
             {
                 HeadImgEvent(sp);
-                Vector3 headpos = new Vector3(headData.posVec3.x, headData.posVec3.y, headData.posVec3.z);
-                Vector3 headrot = new Vector3(headData.rotVec3.x, headData.rotVec3.y, headData.rotVec3.z);
-                Vector3 headsca = new Vector3(headData.scaVec3.x, headData.scaVec3.y, headData.scaVec3.z);
+                Vector3 headpos = new Vector3((float)headData.posVec3.x, (float)headData.posVec3.y, (float)headData.posVec3.z);
+                Vector3 headrot = new Vector3((float)headData.rotVec3.x, (float)headData.rotVec3.y, (float)headData.rotVec3.z);
+                Vector3 headsca = new Vector3((float)headData.scaVec3.x, (float)headData.scaVec3.y, (float)headData.scaVec3.z);
                 uiHECC._heroHead_img.transform.localPosition = headpos;
                 uiHECC._heroHead_img.transform.localEulerAngles = headrot;
                 uiHECC._heroHead_img.transform.localScale = headsca;

@@ -50,14 +50,12 @@ public class UI_HeroEditSave : MonoBehaviour
                     saveItemList[i].InitHeroSaveItem(Configuration.HeroDataList[i]);
                 }
                 Debug.Log("needCount=" + needCount);
+                int oldCount = saveItemList.Count;
                 for (int i = 0; i < needCount; i++)
                 {
                     var itemobj = Instantiate(Resources.Load("Prefabs/UI/HeroEdit/UI_HeroEditSaveItem") as GameObject, _content, false);
                     var item = itemobj.GetComponent<UI_HeroSaveItem>();
-                    // The offset uses saveItemList.Count before this loop, but the list grows on
-                    // each Add. With 3 items and 5 heroes, the second new item asks for index
-                    // 1+4=5.
-                    item.InitHeroSaveItem(Configuration.HeroDataList[i + saveItemList.Count]);
+                    item.InitHeroSaveItem(Configuration.HeroDataList[i + oldCount]);
                     saveItemList.Add(item);
                 }
             }

@@ -58,7 +58,6 @@ namespace Fancy
         void Start()
         {
             DOTween.Init ();
-            _item = Resources.Load("Prefabs/UI/LuBan/StickerCell") as GameObject;
 
             // A null button selects group 0, so the first group is shown at start.
             OnStickerGrpBtnClick(null);
@@ -68,10 +67,11 @@ namespace Fancy
         #region public methods
 
         /// <summary>
-        /// Creates one cell per sticker in every group; this must run after Start has loaded _item.
+        /// Creates one cell per sticker in every group; it runs before Start hides all groups but the first.
         /// </summary>
         public void LoadStickers(Stickers stickers)
         {
+            _item = Resources.Load("Prefabs/UI/LuBan/StickerCell") as GameObject;
             _stickers = stickers;
             for (int grpIndex = 0; grpIndex < stickers.groupCount; grpIndex++)
             {

@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// 浮动提示，1.5秒后自动消失
+/// </summary>
+public class DialogFloating : MonoBehaviour
+{
+    public Text _content_tx;
+
+    public static void Show(Object prefab, Transform parent, string content)
+    {
+        var item = Instantiate(prefab, parent, false) as GameObject;
+        var comp = item.GetComponent<DialogFloating>();
+        comp._content_tx.text = content;
+        comp.Invoke("DeleThis", 1.5f);
+    }
+
+    void DeleThis()
+    {
+        Destroy(gameObject);
+    }
+}
