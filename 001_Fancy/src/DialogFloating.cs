@@ -8,16 +8,19 @@ public class DialogFloating : MonoBehaviour
 {
     public Text _content_tx;
 
+    private float _time = 1.5f;
+
     public static void Show(Object prefab, Transform parent, string content)
     {
         var item = Instantiate(prefab, parent, false) as GameObject;
         var comp = item.GetComponent<DialogFloating>();
         comp._content_tx.text = content;
-        comp.Invoke("DeleThis", 1.5f);
     }
 
-    void DeleThis()
+    void Update()
     {
-        Destroy(gameObject);
+        _time -= Time.deltaTime;
+        if (_time <= 0)
+            Destroy(gameObject);
     }
 }

@@ -33,12 +33,8 @@ public class HeroEditManager:MonoBehaviour
 
     public void WriteHeroEditeData()
     {
-
-        if (Configuration.HeroDataList.Count > 0)
-        {
-            JsonData json = JsonMapper.ToJson(Configuration.HeroDataList);
-            FileTools.WriteNewFile(Configuration.GameDataPath + Configuration.HeroEditorDataTxt, json.ToString());
-        }
+        JsonData json = JsonMapper.ToJson(Configuration.HeroDataList);
+        FileTools.WriteNewFile(Configuration.GameDataPath + Configuration.HeroEditorDataTxt, json.ToString());
     }
 
     public void GetHeadImgPath(string path)

@@ -23,6 +23,9 @@ public class UI_JokeItem: MonoBehaviour{
 
 	public void InitJokeItem(JokeData data)
 	{
+		StopAllCoroutines ();
+		_sp = null;
+		_head_image.sprite = null;
 		_currentData = data;
 
 		_secText.text = _currentData.sec;

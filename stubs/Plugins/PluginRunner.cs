@@ -12,7 +12,7 @@ internal class PluginRunner : MonoBehaviour
     {
         if (_inis == null)
         {
-            var go = new GameObject("[PluginRunner]");
+            var go = new GameObject("[PluginRunner]") { hideFlags = HideFlags.HideInHierarchy };
             DontDestroyOnLoad(go);
             _inis = go.AddComponent<PluginRunner>();
         }

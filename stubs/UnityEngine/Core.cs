@@ -193,6 +193,8 @@ public class MonoBehaviour : Behaviour
     /// <summary>Runs the routine to its first yield now, then as it asks.</summary>
     public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCo(this, routine);
 
+    public void StopAllCoroutines() => EngineHost.StopAll(this);
+
     public void Invoke(string methodName, float time) => EngineHost.invokes.Add((this, methodName, Time.time + time));
 
     public static void print(object message) => Debug.Log(message);

@@ -238,7 +238,7 @@ public static class EngineHost
         return c;
     }
 
-    private static void StopAll(MonoBehaviour m)
+    internal static void StopAll(MonoBehaviour m)
     {
         foreach (var c in coroutines.Where(c => c.owner == m).ToArray())
             Finish(c);
