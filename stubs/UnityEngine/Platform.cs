@@ -26,9 +26,7 @@ public enum RuntimePlatform
 
 public enum KeyCode
 {
-    Return = 13,
-    Escape = 27,
-    Menu = 319
+    Escape = 27
 }
 
 public enum TouchPhase
