@@ -6,7 +6,7 @@ using System;
 /// <summary>
 /// 列表拖过顶部或底部时的事件，与ScrollRect在同一物体上
 /// </summary>
-public class UI_ScrollChangeEvent : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler {
+public class UI_ScrollChangeEvent : MonoBehaviour, IDragHandler, IEndDragHandler {
 
 	public float _threshold = 150;
 
@@ -24,10 +24,6 @@ public class UI_ScrollChangeEvent : MonoBehaviour, IBeginDragHandler, IDragHandl
 	void Awake () {
 		_scroll = GetComponent<ScrollRect> ();
 		_view = GetComponent<RectTransform> ();
-	}
-
-	public void OnBeginDrag (PointerEventData eventData)
-	{
 	}
 
 	public void OnDrag (PointerEventData eventData)
