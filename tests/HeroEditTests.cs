@@ -84,6 +84,7 @@ public class HeroEditTests
         Assert.Equal("关羽/tpl3_l,张飞/tpl4_l,李太白/tpl1_l,貂蝉/tpl2_l", List(s[0]));
         Assert.Contains("      Title input \"武圣\"\n      Name input \"关羽\"", s[1]);
         Assert.Contains("Icon [skill5]", s[1]);
+        Assert.Contains("      Skill2\n        Icon [skill_default]\n", s[1]);
     }
 
     [Fact]
@@ -125,7 +126,7 @@ public class HeroEditTests
         string card = Ed + "UI_HeroEditShare/Head/HeadData(Clone)/Head", tex = Path.Combine(p.DataPath, "ShareTex.png");
         string output = p.Run("Main", Cmds(Go, Add, Temp("TempLittle", 1), "call UI_HeroEditCompile.Btn_share", "show", Close, "call UI_HeroEditCompile.Btn_Head", Camera,
             "call UI_HeroEditCompile.Btn_share", "show", Close, Type("Name", "关羽"), Type("Title", "武圣"), Type("Sec", "过五关"),
-            Type("Skill2/Name", "拖刀"), Type("Skill2/Sec", "回马"), Skill(2, 2), Type("Skill3/Name", "无图"), $"pinch {Head} 2 30",
+            Type("Skill2/Name", "拖刀"), Type("Skill2/Sec", "回马"), Skill(2, 2), Type("Skill3/Name", "默认图"), $"pinch {Head} 2 30",
             "call UI_HeroEditCompile.Btn_share", $"pinch {card} 1.5 45", $"drag {card} 100 100", "show",
             "call UI_HeroEditShare.Btn_ShareTo", "show", "call UI_HeroEditShare.Btn_CancleShare", "show",
             "call UI_HeroEditShare.Btn_ShareToWX", "call UI_HeroEditShare.Btn_ShareToPy", "call UI_HeroEditShare.Btn_ShareToQQ",
@@ -134,11 +135,12 @@ public class HeroEditTests
         Assert.Contains("Content \"请编辑头像后再分享！\"", s[0]);
         Assert.Contains("Content \"请写上英雄名后再分享！\"", s[1]);
         Assert.Contains("Top \"我的第 <color=#DCFF00FF><size=70>3</size></color> 个英雄，快来和我一起开黑吧!\"\n        Title \"武圣\"\n        Name \"关羽\"\n        Sec \"过五关\"\n" +
-            "        Skill2\n          Icon [skill3]\n          Name \"拖刀\"\n      Head\n        HeadData(Clone)\n", s[2]);
+            "        Skill1\n          Icon [skill_default]\n          Name \"\"\n        Skill2\n          Icon [skill3]\n          Name \"拖刀\"\n" +
+            "        Skill3\n          Icon [skill_default]\n          Name \"默认图\"\n        Skill4\n          Icon [skill_default]\n          Name \"\"\n      Head\n        HeadData(Clone)\n", s[2]);
         Assert.Contains("  Head [30x20] alpha=0.5 pos=(-165, 35) rot=30 scale=(2, 2, 2)\n", s[2]);
         Assert.Contains("Bar pos=(0, -320)", s[2]);
         Assert.True(File.Exists(tex));
-        Assert.Contains("copyTextToClipboard(我的新英雄:关羽\n技能2名字:拖刀\n技能2描述:回马)", output);
+        Assert.Contains("copyTextToClipboard(我的新英雄:关羽\n技能1名字:\n技能1描述:\n技能2名字:拖刀\n技能2描述:回马\n技能3名字:默认图\n技能3描述:\n技能4名字:\n技能4描述:)", output);
         Assert.Contains("Zhezao\n        Bar\n", s[3]);
         Assert.Contains("Content \"已经复制英雄所有文字描述到剪切板！\"", s[3]);
         Assert.Contains("Bar pos=(0, -320)", s[4]);

@@ -90,6 +90,16 @@ public class LuBanTests
         Assert.DoesNotContain("[Error]", output.Replace("[Error] 读取失败", ""));
     }
 
+    [Fact]
+    public void StickerFollowsTheFingerOnASmallerScreen()
+    {
+        var p = NewPlayer(true);
+        p.Env["UNITY_SCREEN"] = "720x1280";
+        string output = p.Run("Main", "call EntryViewController.LoadNativeCameraScene", "call LuBanController.OpenPhotoLibrary",
+            $"click {Panel}/Text/Content/StickerCell(Clone)[2]", "call LuBanController.OnClosePanelBtnClick", $"drag {Sticker} 200 300", "show");
+        Assert.Contains("      sticker(Clone) pos=(300, 450)\n", output);
+    }
+
     [Theory]
     [InlineData("OnLoadAlbumBtnClick", "openPhotoAlbums")]
     [InlineData("OnLoadPhotoBtnClick", "openPhotoLibrary")]
@@ -148,6 +158,10 @@ public class StickerRuleTests : IDisposable
         var root = (RectTransform)stc.transform;
         var image = (RectTransform)stc.image.transform;
         Assert.Equal(new Vector2(300, 150), image.sizeDelta);
+        // A tall picture swapped for another keeps its longer side.
+        stc.SetStickerImage(Resources.Load<Sprite>("UI/Stickers/Decorate/5"));
+        stc.SetStickerImage(Resources.Load<Sprite>("UI/Stickers/Decorate/22"));
+        Assert.Equal(new Vector2(150, 300), image.sizeDelta);
         stc.Scale(100, 2);
         Assert.Equal(new[] { new Vector2(400, 400), new Vector2(400, 400) }, new[] { root.sizeDelta, image.sizeDelta });
         root.sizeDelta = new Vector2(400, 300);

@@ -63,7 +63,9 @@ public class StickerController : MonoBehaviour, UnityEngine.EventSystems.IPointe
 
 	public void OnDrag (UnityEngine.EventSystems.PointerEventData eventData)
 	{
-		Shift (eventData.delta);
+		// Screen pixels are turned into canvas units, as YD_MoveByOneFinger does.
+		CanvasScaler canvasScaler = GetComponentInParent<CanvasScaler> ();
+		Shift (Fancy.Utilities.ScreenPointToUIPoint (eventData.delta, canvasScaler) - Fancy.Utilities.ScreenPointToUIPoint (Vector2.zero, canvasScaler));
 	}
 
 	#endregion
@@ -201,13 +203,13 @@ public class StickerController : MonoBehaviour, UnityEngine.EventSystems.IPointe
 	}
 
 	/// <summary>
-	/// Fits the image to the sprite's aspect ratio, using the current width as the longer side. For
-	/// example, a 200-wide image with a 2:1 sprite becomes 200x100.
+	/// Fits the image to the sprite's aspect ratio, keeping the current longer side. For example, a
+	/// 200x100 or 100x200 image with a 2:1 sprite becomes 200x100.
 	/// </summary>
 	void SetupTranformWithSprite (Sprite spr)
 	{
 		RectTransform rt = image.transform as RectTransform;
-		float origin_x = rt.sizeDelta.x;
+		float origin_x = Mathf.Max (rt.sizeDelta.x, rt.sizeDelta.y);
 		if (spr.bounds.size.x > spr.bounds.size.y) {
 			rt.SetSizeWithCurrentAnchors (RectTransform.Axis.Horizontal, origin_x);
 			rt.SetSizeWithCurrentAnchors (RectTransform.Axis.Vertical, origin_x * spr.bounds.size.y / spr.bounds.size.x);

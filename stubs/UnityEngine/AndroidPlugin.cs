@@ -32,7 +32,7 @@ internal static class WeiXinFeature
     private static void shareImage(int shareTo, string imagePath) => Debug.Log("[WeiXin] share image to " + To(shareTo) + ": " + imagePath);
 }
 
-/// <summary>The camera and album: hand back a copy of ANDROID_PHOTO, or "Cancel" when it is empty.</summary>
+/// <summary>The camera and album: hand back a copy of ANDROID_PHOTO, or "Cancel" when it is empty or names no file.</summary>
 internal static class CameraFeature
 {
     private static void openCamera(bool allowsEditing) => Pick("openCamera");
@@ -43,7 +43,7 @@ internal static class CameraFeature
     private static void Pick(string how)
     {
         string photo = Environment.GetEnvironmentVariable("ANDROID_PHOTO"), result = "Cancel";
-        if (!string.IsNullOrEmpty(photo))
+        if (File.Exists(photo))
         {
             string dir = Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "cache")).FullName;
             result = Path.Combine(dir, "IMG_" + Guid.NewGuid().ToString("N").Substring(0, 12) + Path.GetExtension(photo));
