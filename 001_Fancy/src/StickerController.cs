@@ -22,6 +22,8 @@ public class StickerController : MonoBehaviour, UnityEngine.EventSystems.IPointe
 	public StickerTouchDelegate touchDelegate;
 	public StickerDeleteDelegate deleteDelegate;
 
+	CanvasScaler canvasScaler;
+
 	public bool selected {
 		get { return _selected; }
 		set { 
@@ -35,7 +37,7 @@ public class StickerController : MonoBehaviour, UnityEngine.EventSystems.IPointe
 	// Use this for initialization
 	void Start ()
 	{
-		
+		canvasScaler = GetComponentInParent<CanvasScaler> ();
 	}
 
 	#region implemented abstract members of AbstractEventData
@@ -64,7 +66,6 @@ public class StickerController : MonoBehaviour, UnityEngine.EventSystems.IPointe
 	public void OnDrag (UnityEngine.EventSystems.PointerEventData eventData)
 	{
 		// Screen pixels are turned into canvas units, as YD_MoveByOneFinger does.
-		CanvasScaler canvasScaler = GetComponentInParent<CanvasScaler> ();
 		Shift (Fancy.Utilities.ScreenPointToUIPoint (eventData.delta, canvasScaler) - Fancy.Utilities.ScreenPointToUIPoint (Vector2.zero, canvasScaler));
 	}
 
