@@ -65,7 +65,7 @@ public class HeroEditTests
     {
         var p = new Player();
         var s = Shows(p.Run("Main", Cmds(Go, Add, Save, "show", Close, "call UI_HeroEditCompile.Btn_ShowTemp", Temp("TempBig", 2), Save, "show", Close,
-            Type("Name", "关羽"), Type("Title", "武圣"), Skill(1, 4), Save, "show", Close, Back,
+            Type("Name", "关羽"), Type("Title", "武圣"), Skill(1, 4), Skill(2, 4)[0], Skill(2, 4)[2], Save, "show", Close, Back,
             Add, Temp("TempBig", 3), Type("Name", "张飞"), Back, "call DialogHeroEdit.Btn_SaveOut", "show",
             Item(2, "Btn_ToHeroEdite"), Type("Name", "李太白"), Save, Close, "call UI_HeroEditCompile.Btn_Reset", "show", Back, "call DialogHeroEdit.Btn_Out",
             Add, Temp("TempBig", 0), Type("Name", "赵云"), "call UI_HeroEditCompile.Btn_Reset", "show")));
@@ -84,6 +84,7 @@ public class HeroEditTests
         Assert.Equal("关羽/tpl3_l,张飞/tpl4_l,李太白/tpl1_l,貂蝉/tpl2_l", List(s[0]));
         Assert.Contains("      Title input \"武圣\"\n      Name input \"关羽\"", s[1]);
         Assert.Contains("Icon [skill5]", s[1]);
+        // Skill2's panel was confirmed with nothing chosen in it.
         Assert.Contains("      Skill2\n        Icon [skill_default]\n", s[1]);
     }
 

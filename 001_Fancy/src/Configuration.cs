@@ -9,7 +9,7 @@ public class Configuration : MonoBehaviour
         get
         {
             if (_inis == null)
-                _inis = new Configuration();
+                _inis = new GameObject("Configuration").AddComponent<Configuration>();
             return _inis;
         }
     }

@@ -199,10 +199,11 @@ public class LuBanController : MonoBehaviour
 			Debug.Log ("FancyDebug: file path = " + url);
 			WWW www = new WWW (url);
 			yield return www;
-			if (www.isDone) {
+			if (www.isDone && string.IsNullOrEmpty (www.error)) {
 				originPhoto = www.texture;
 			} else {
-				Debug.LogError ("FancyError: WWW is NOT done.");
+				Debug.LogError ("FancyError: " + www.error);
+				yield break;
 			}
 		}
 		else {
@@ -231,7 +232,8 @@ public class LuBanController : MonoBehaviour
 		}
 
 		// Opens the sticker panel once the photo is shown, since imagePath is now set.
-		OnStickerBtnClick ();
+		if (stickerSpritesPanelController.hide)
+			OnStickerBtnClick ();
 	}
 
 	Texture2D HandleTexture (Texture2D srcTexture)
@@ -339,6 +341,8 @@ public class LuBanController : MonoBehaviour
 
 		screenshot.Apply ();
 
+		if (_screenshot != null)
+			Destroy (_screenshot);
 		_screenshot = screenshot;
 
 		Debug.Log ("FancyDebug: screen shot: " + screenshot);

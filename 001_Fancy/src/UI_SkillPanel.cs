@@ -46,6 +46,7 @@ public class UI_SkillPanel : MonoBehaviour {
 	void Hide()
 	{
 		_light_img.SetActive (false);
+		_curSkillItem = null;
 		gameObject.SetActive (false);
 	}
 

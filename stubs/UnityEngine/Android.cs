@@ -25,8 +25,6 @@ public class AndroidJavaClass
             Debug.Log("[android] " + className + "." + methodName + "(" + string.Join(", ", args.Select(a => a ?? "null")) + ")");
             return;
         }
-        var ps = method.GetParameters();
-        var values = args.Select((a, i) => a is Enum && ps[i].ParameterType != typeof(object) ? Convert.ToInt32(a) : a).ToArray();
-        method.Invoke(null, BindingFlags.DoNotWrapExceptions, null, values, null);
+        method.Invoke(null, BindingFlags.DoNotWrapExceptions, null, args, null);
     }
 }

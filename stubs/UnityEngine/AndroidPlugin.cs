@@ -24,7 +24,7 @@ internal static class WeiXinFeature
 {
     private static string To(int shareTo) => shareTo == 1 ? "timeline" : "session";
 
-    private static void registerApp(object platformType, string appId) => Debug.Log("[WeiXin] registerApp " + platformType + " " + appId);
+    private static void registerApp(int platformType, string appId) => Debug.Log("[WeiXin] registerApp " + platformType + " " + appId);
 
     private static void shareWebPage(int shareTo, string title, string description, string webpageUrl, string imageFilePath, int r_drawable_id)
         => Debug.Log($"[WeiXin] share web page to {To(shareTo)}: title={title}, description={description}, url={webpageUrl}, image={imageFilePath}");

@@ -32,7 +32,7 @@ namespace Fancy
 
 		public void RegisterApp(HandyShare.RegisterPlatformType platformType, string appId)
 		{
-			handyShareWXBridge.CallStatic ("registerApp", platformType, appId);
+			handyShareWXBridge.CallStatic ("registerApp", (int)platformType, appId);
 		}
 
 		#region QQ share
@@ -63,7 +63,7 @@ namespace Fancy
 		 * */
 		public void ShareWebPageWX(int shareTo, string title, string description, string webpageUrl, string imageFilePath, int r_drawable_id)
 		{
-			handyShareWXBridge.CallStatic ("shareWebPage", shareTo, title, description, webpageUrl, Configuration.GameDataPath + Configuration.shareIcon, r_drawable_id);
+			handyShareWXBridge.CallStatic ("shareWebPage", shareTo, title, description, webpageUrl, imageFilePath, r_drawable_id);
 		}
 
 		public void ShareImageWX(int shareTo, string imagePath)
