@@ -1,6 +1,5 @@
 // Stands in for Unity's Android bridge: AndroidJavaClass hands static calls to the Java-side
 // stand-ins in AndroidPlugin.cs, or prints them where there is none.
-using System;
 using System.Linq;
 using System.Reflection;
 
