@@ -40,7 +40,7 @@ public class ResManager
         //读取Resources预设数据
         ReadHeroEditePreinstallData();
 	    //读取外置HeroEditorData.txt文件
-	    if (!System.IO.File.Exists(Configuration.GameDataPath + "HeroEditorData.txt"))
+	    if (!System.IO.File.Exists(Configuration.GameDataPath + Configuration.HeroEditorDataTxt))
 	    {
             //HeroEditorData.txt 文件不存在，手动创建一个
 	        var list = new System.Collections.Generic.List<HeroData>();
@@ -142,7 +142,7 @@ public class ResManager
     /// </summary>
     public void ReadHeroEditeData()
     {
-        var json = FileTools.ReadFileToString(Configuration.GameDataPath + "HeroEditorData.txt");
+        var json = FileTools.ReadFileToString(Configuration.GameDataPath + Configuration.HeroEditorDataTxt);
         // An empty file returns with nothing added. The presets are not copied in this case, only
         // when the file is absent.
         if (string.IsNullOrEmpty (json))

@@ -172,7 +172,7 @@ public class UI_HeroEditCompile : MonoBehaviour
     {
         // The path is built before the empty check. An empty name is still turned away by the
         // condition below.
-        var tempSp = ResLoadSprite("UI/HeroEdit/Template/Big/" + temp);
+        var tempSp = ResLoadSprite(Configuration.HeroTempBig + temp);
         if (!string.IsNullOrEmpty(temp) && tempSp != null)
         {
             uiHECC._heroTemplate_img.sprite = tempSp;
@@ -203,7 +203,7 @@ public class UI_HeroEditCompile : MonoBehaviour
             // an empty name falls back to the default icon.
             if (!string.IsNullOrEmpty(skill.icon))
             {
-                var sp = ResLoadSprite("UI/HeroEdit/Skill/" + skill.icon);
+                var sp = ResLoadSprite(Configuration.HeroSkill + skill.icon);
                 if (sp != null)
                 {
                     spImage.sprite = sp;

@@ -100,7 +100,7 @@ public class UI_HeroEditShare : MonoBehaviour
         // path.
         RenderTextureCapture.RenderTextureCaptureByCamera (_camera, 
             new Rect (0, 0, Screen.width, Screen.height), 
-            Configuration.GameDataPath + "ShareTex.png", 
+            Configuration.GameDataPath + Configuration.ShareTex, 
             FinishCapture);
     }
 
@@ -188,19 +188,19 @@ public class UI_HeroEditShare : MonoBehaviour
     public void Btn_ShareToPy()
     {
         // 微信朋友圈
-        Fancy.HandyShare.ShareImage (Fancy.HandyShare.ShareTo.WeChatTimeline, Configuration.GameDataPath + "ShareTex.png", "666");
+        Fancy.HandyShare.ShareImage (Fancy.HandyShare.ShareTo.WeChatTimeline, Configuration.GameDataPath + Configuration.ShareTex, "666");
     }
 
     public void Btn_ShareToWX()
     {
         // 微信会话
-        Fancy.HandyShare.ShareImage (Fancy.HandyShare.ShareTo.WeChatSession, Configuration.GameDataPath + "ShareTex.png", "666");
+        Fancy.HandyShare.ShareImage (Fancy.HandyShare.ShareTo.WeChatSession, Configuration.GameDataPath + Configuration.ShareTex, "666");
     }
 
     public void Btn_ShareToQQ()
     {
         // QQ会话
-        Fancy.HandyShare.ShareImage (Fancy.HandyShare.ShareTo.QQSession, Configuration.GameDataPath + "ShareTex.png", "666");
+        Fancy.HandyShare.ShareImage (Fancy.HandyShare.ShareTo.QQSession, Configuration.GameDataPath + Configuration.ShareTex, "666");
     }
 
     public void Btn_CancleShare()

@@ -34,7 +34,7 @@ public class UI_HeroSaveItem : MonoBehaviour {
 			// The saved template names the big picture; the "_b" to "_l" swap gives the little
 			// picture's name, e.g. "x_b" becomes "x_l".
 			string _path = s.Replace ("_b", "_l");
-			Sprite sp = Resources.Load ("UI/HeroEdit/Template/Little/" + _path, typeof(Sprite)) as Sprite;
+			Sprite sp = Resources.Load (Configuration.HeroTempLittle + _path, typeof(Sprite)) as Sprite;
 			// If the little picture is missing, the image is hidden so no blank sprite shows.
 			if (sp != null) {
 				_pic_img.sprite = sp;
@@ -56,7 +56,7 @@ public class UI_HeroSaveItem : MonoBehaviour {
 	public void Btn_Del()
 	{
 		// The parent save screen is looked up again inside the callback, when the user confirms.
-		DialogConfirm.Show (Resources.Load ("Prefabs/UI/Dialog/DialogConfirm"), GetComponentInParent<UI_HeroEditSave> ().transform, "确定删除？", delegate {
+		DialogConfirm.Show (Resources.Load (Configuration.DialogConfirm), GetComponentInParent<UI_HeroEditSave> ().transform, "确定删除？", delegate {
 			GetComponentInParent<UI_HeroEditSave>().DelHeroSave(this);
 		});
 	}

@@ -18,7 +18,7 @@ public class UI_SkillItem : MonoBehaviour {
 		if (string.IsNullOrEmpty (_curSkllName)) {
 			return;
 		}
-		sp = Resources.Load("UI/HeroEdit/Skill/"+_curSkllName ,typeof(Sprite)) as Sprite;
+		sp = Resources.Load(Configuration.HeroSkill+_curSkllName ,typeof(Sprite)) as Sprite;
 		_image.sprite = sp;
 	}
 

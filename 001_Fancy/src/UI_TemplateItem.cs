@@ -20,7 +20,7 @@ public class UI_TemplateItem : MonoBehaviour {
 			return;
 		}
 		_temp = tempName;
-		Sprite sp = Resources.Load("UI/HeroEdit/Template/Little/"+_temp ,typeof(Sprite)) as Sprite;
+		Sprite sp = Resources.Load(Configuration.HeroTempLittle+_temp ,typeof(Sprite)) as Sprite;
 		_temp_img.sprite = sp;
 	}
 
@@ -35,10 +35,10 @@ public class UI_TemplateItem : MonoBehaviour {
 		if (_cureData != null) {
 			// The little picture is shown in the list; selecting passes bigPicName to the editor
 			// instead.
-			Sprite sp = Resources.Load ("UI/HeroEdit/Template/Little/" + _cureData.littlePicName, typeof(Sprite)) as Sprite;
+			Sprite sp = Resources.Load (Configuration.HeroTempLittle + _cureData.littlePicName, typeof(Sprite)) as Sprite;
 			_temp_img.sprite = sp;
 
-			Sprite sp2 = Resources.Load ("UI/HeroEdit/Template/title/" + _cureData.tempTitle, typeof(Sprite)) as Sprite;
+			Sprite sp2 = Resources.Load (Configuration.HeroTempTitle + _cureData.tempTitle, typeof(Sprite)) as Sprite;
 			_title_img.sprite = sp2;
 		}
 	}
