@@ -37,7 +37,7 @@ public class Configuration : MonoBehaviour
     
 
     public static List<HeroTemplateData> HeroTemplateList = new List<HeroTemplateData>();
-    public static Dictionary<int, string> HeroSkllDic = new Dictionary<int, string>();
+    public static Dictionary<int, string> HeroSkillDic = new Dictionary<int, string>();
 
     public static List<HeroData> HeroDataList = new List<HeroData>();
     public static List<HeroData> HeroDataPresetList = new List<HeroData>();

@@ -15,7 +15,7 @@ public class JokeManager : MonoBehaviour
 
     internal int _curMaxPage;
 
-    internal int _severMaxPage;
+    internal int _serverMaxPage;
 
     void Awake()
     {
@@ -39,7 +39,7 @@ public class JokeManager : MonoBehaviour
         JsonData json = JsonMapper.ToObject(result) ;
         JsonData jsonDatas = json["data"];
         int curPage = YD_Utils.GetIntFromJsonData(json, "current_page");
-        _severMaxPage = YD_Utils.GetIntFromJsonData(json, "last_page");
+        _serverMaxPage = YD_Utils.GetIntFromJsonData(json, "last_page");
         List<JokeData> dataList = AnalysisJson(jsonDatas);
         if (dataList.Count > 0)
         {
@@ -83,7 +83,7 @@ public class JokeManager : MonoBehaviour
         JsonData json = JsonMapper.ToObject(jokeData);
         JsonData jsonDatas = json["data"];
         int curPage = YD_Utils.GetIntFromJsonData(json, "current_page");
-        _severMaxPage = YD_Utils.GetIntFromJsonData(json, "last_page");
+        _serverMaxPage = YD_Utils.GetIntFromJsonData(json, "last_page");
         _curMaxPage = curPage;
         List<JokeData> dataList = AnalysisJson(jsonDatas);
         JokeDataDic.Add(curPage, dataList);        

@@ -53,7 +53,7 @@ public class LuBanController : MonoBehaviour
 
 	void Start ()
 	{
-		RigisterNativeCallBack ();
+		RegisterNativeCallBack ();
 
 		// Opens the camera/album dialog at once so the user picks a photo before anything else;
 		// imagePath stays null until a photo arrives.
@@ -170,7 +170,7 @@ public class LuBanController : MonoBehaviour
 		// The editor has no native camera, so a fixed web image is loaded instead.
 		if (Application.isEditor) {
 			imagePath = "http://language.chinadaily.com.cn/images/attachement/jpg/site1/20150416/00221910993f1699666c1a.jpg";
-			StartCoroutine (ShowOrignImage ());
+			StartCoroutine (ShowOriginImage ());
 		} else {
 			NativeCameraHelper.OpenCamera (false);
 		}
@@ -181,7 +181,7 @@ public class LuBanController : MonoBehaviour
 	{
 		if (Application.isEditor) {
 			imagePath = "http://language.chinadaily.com.cn/images/attachement/jpg/site1/20150416/00221910993f1699666c1a.jpg";
-			StartCoroutine (ShowOrignImage ());
+			StartCoroutine (ShowOriginImage ());
 		} else {
 			NativeCameraHelper.OpenPhotoLibrary (false);
 		}
@@ -190,7 +190,7 @@ public class LuBanController : MonoBehaviour
 
 
 	//=========================================================================================
-	IEnumerator ShowOrignImage ()
+	IEnumerator ShowOriginImage ()
 	{
 		string url = imagePath;
 		Texture2D originPhoto = null;
@@ -393,7 +393,7 @@ public class LuBanController : MonoBehaviour
 	}
 
 	//===========================================================================================
-	void RigisterNativeCallBack ()
+	void RegisterNativeCallBack ()
 	{
 		// Reuses an existing native bridge object by name, creating it from the prefab only when
 		// none exists, so there is never a duplicate.
@@ -460,7 +460,7 @@ public class LuBanController : MonoBehaviour
 
 			imagePath = pathStr;
 
-			StartCoroutine (ShowOrignImage ());
+			StartCoroutine (ShowOriginImage ());
 		}
 	}
 

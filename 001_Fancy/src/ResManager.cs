@@ -110,7 +110,7 @@ public class ResManager
             JsonData temp = heroskillConfig[i];
             var id = YD_Utils.GetIntFromJsonData(temp, "id");
             var icon = YD_Utils.GetStringFromJsonData(temp, "pic");
-            Configuration.HeroSkllDic.Add(id, icon);
+            Configuration.HeroSkillDic.Add(id, icon);
         }
     }
     /// <summary>

@@ -77,7 +77,7 @@ public class StickerController : MonoBehaviour, UnityEngine.EventSystems.IPointe
 	/// <param name="sprite">Sprite.</param>
 	public void SetStickerImage (Sprite sprite)
 	{
-		SetupTranformWithSprite (sprite);
+		SetupTransformWithSprite (sprite);
 
 		image.GetComponent<Image> ().sprite = sprite;
 	}
@@ -207,7 +207,7 @@ public class StickerController : MonoBehaviour, UnityEngine.EventSystems.IPointe
 	/// Fits the image to the sprite's aspect ratio, keeping the current longer side. For example, a
 	/// 200x100 or 100x200 image with a 2:1 sprite becomes 200x100.
 	/// </summary>
-	void SetupTranformWithSprite (Sprite spr)
+	void SetupTransformWithSprite (Sprite spr)
 	{
 		RectTransform rt = image.transform as RectTransform;
 		float origin_x = Mathf.Max (rt.sizeDelta.x, rt.sizeDelta.y);

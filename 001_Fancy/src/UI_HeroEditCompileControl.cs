@@ -31,7 +31,7 @@ public class UI_HeroEditCompileControl : MonoBehaviour
         // assigned in the hierarchy.
         YD_UIDragEvent headevent = GetComponentInParent<UI_HeroEditCompile>()._headEvent;
         headevent.beginDragEvent = HeadImageBeginDrag;
-        headevent.endDargEvent = HeadImageEndDrag;
+        headevent.endDragEvent = HeadImageEndDrag;
         headevent.clickEvent = HeadImageClick;
         headevent.newHeadEvent = NewHeadImageBeginDrag;
         parEditCompile = GetComponentInParent<UI_HeroEditCompile>();

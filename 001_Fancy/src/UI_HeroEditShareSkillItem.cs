@@ -18,12 +18,12 @@ public class UI_HeroEditShareSkillItem : MonoBehaviour {
 		}
 		gameObject.SetActive(true);
 		_skillName_tx.text = curSkillData.skillName;
-		Sprite spirte = Resources.Load(Configuration.HeroSkill+curSkillData.icon ,typeof(Sprite)) as Sprite;
+		Sprite sprite = Resources.Load(Configuration.HeroSkill+curSkillData.icon ,typeof(Sprite)) as Sprite;
 		// A missing icon sprite hides the slot even when it has a name, so GetSkillText leaves it
 		// out too.
-		if (spirte == null) {
+		if (sprite == null) {
 			gameObject.SetActive(false);
 		}
-		_icon_img.sprite = spirte;
+		_icon_img.sprite = sprite;
 	}
 }

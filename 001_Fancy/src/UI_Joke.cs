@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using Fancy;
 /// <summary>
 /// Joke feed screen that recycles a fixed pool of item views and swaps in one page of jokes at a
-/// time, tracking the shown page in _currentInedx.
+/// time, tracking the shown page in _currentIndex.
 /// </summary>
 public class UI_Joke : MonoBehaviour {
 	public Transform _content;
@@ -18,7 +18,7 @@ public class UI_Joke : MonoBehaviour {
 	public Image _Update_btn;
 
 	private ScrollRect scroll;
-	private int _currentInedx;
+	private int _currentIndex;
 	/// <summary>
 	/// Starts true so drags are ignored until the first page has been applied and IEUpdateScroll
 	/// clears it.
@@ -51,8 +51,8 @@ public class UI_Joke : MonoBehaviour {
 	{
 		// The scroll helper reports drag thresholds back here; these callbacks must be wired in
 		// Awake so they exist before any drag arrives.
-		_scrollChangeEvent.DownDragEnd = DownDrap;
-		_scrollChangeEvent.UpDragEnd = UpDrap;
+		_scrollChangeEvent.DownDragEnd = DownDrag;
+		_scrollChangeEvent.UpDragEnd = UpDrag;
 		_scrollChangeEvent.DownDragOver = DownDragOver;
 		_scrollChangeEvent.UpDragOver = UpDragOver;
 		_scrollChangeEvent.DragEnd = HideLoading;
@@ -66,7 +66,7 @@ public class UI_Joke : MonoBehaviour {
 
 	private void InitData()
 	{
-		CreatJokeItem ();
+		CreateJokeItem ();
 
 		JokeManager.self.WriteJokeData ();
 
@@ -84,13 +84,13 @@ public class UI_Joke : MonoBehaviour {
 		if (JokeManager.self.JokeDataDic.Count > 0) {
 			// Cached pages exist, so resume at the highest page number instead of fetching page 1
 			// again.
-			_currentInedx = JokeManager.self._curMaxPage;
-			UpdateJokeListData(JokeManager.self.JokeDataDic[_currentInedx]);
+			_currentIndex = JokeManager.self._curMaxPage;
+			UpdateJokeListData(JokeManager.self.JokeDataDic[_currentIndex]);
 		} 
 		else 
 		{
-			_currentInedx = 1;
-			JokeManager.self.GetJokeList (_currentInedx, page => 
+			_currentIndex = 1;
+			JokeManager.self.GetJokeList (_currentIndex, page => 
 			{
 				List<JokeData> list = JokeManager.self.JokeDataDic [page];
 				UpdateJokeListData (list);
@@ -101,7 +101,7 @@ public class UI_Joke : MonoBehaviour {
 	/// <summary>
 	/// 第一次打开时创建 UI_JokeItem
 	/// </summary>
-	private void CreatJokeItem()
+	private void CreateJokeItem()
 	{
 		// Ten views are pooled; UpdateJokeListData only fills them when at least ten exist and
 		// indexes them by joke position, so a page longer than ten would index past the pool.
@@ -117,7 +117,7 @@ public class UI_Joke : MonoBehaviour {
 	/// <summary>
 	/// 下拉拉到底时加载新段子
 	/// </summary>
-	private void DownDrap()
+	private void DownDrag()
 	{
 		if(IsUpdatingList())return;
 
@@ -136,7 +136,7 @@ public class UI_Joke : MonoBehaviour {
 	/// <summary>
 	/// 上拉拉到底时加载新段子
 	/// </summary>
-	private void UpDrap()
+	private void UpDrag()
 	{
 		if(IsUpdatingList())return;
 
@@ -175,28 +175,28 @@ public class UI_Joke : MonoBehaviour {
 
 	private void UpdateJokeList(bool isNew)
 	{
-		Debug.Log ("JokeManager.self._severMaxPage" + JokeManager.self._severMaxPage);
+		Debug.Log ("JokeManager.self._serverMaxPage" + JokeManager.self._serverMaxPage);
 		if(isNew)
 		{
 			List<JokeData> list = null;
 			// A cached next page is used first; the server is only asked when the page is within
-			// _severMaxPage.
-			if(JokeManager.self.JokeDataDic.ContainsKey(_currentInedx + 1))
+			// _serverMaxPage.
+			if(JokeManager.self.JokeDataDic.ContainsKey(_currentIndex + 1))
 			{
-				_currentInedx ++;
-				list = JokeManager.self.JokeDataDic[_currentInedx];
+				_currentIndex ++;
+				list = JokeManager.self.JokeDataDic[_currentIndex];
 				UpdateJokeListData(list);
 			}
-			else if(_currentInedx + 1 <= JokeManager.self._severMaxPage)
+			else if(_currentIndex + 1 <= JokeManager.self._serverMaxPage)
 			{
-				JokeManager.self.GetJokeList(_currentInedx + 1, page => 
+				JokeManager.self.GetJokeList(_currentIndex + 1, page => 
 					{
 						list = JokeManager.self.JokeDataDic[page];
-						// An empty page leaves _currentInedx unchanged so the next pull retries
+						// An empty page leaves _currentIndex unchanged so the next pull retries
 						// the same number.
 						if(list.Count > 0)
 						{
-							_currentInedx = page;
+							_currentIndex = page;
 							UpdateJokeListData(list);
 						}
 					}
@@ -211,20 +211,20 @@ public class UI_Joke : MonoBehaviour {
 		}else
 		{
 			List<JokeData> list =null;
-			if(JokeManager.self.JokeDataDic.ContainsKey(_currentInedx - 1))
+			if(JokeManager.self.JokeDataDic.ContainsKey(_currentIndex - 1))
 			{
-				_currentInedx--;
-				list = JokeManager.self.JokeDataDic[_currentInedx];
+				_currentIndex--;
+				list = JokeManager.self.JokeDataDic[_currentIndex];
 				UpdateJokeListData(list);
 			}
-			else if(_currentInedx - 1 >= 1)
+			else if(_currentIndex - 1 >= 1)
 			{
-				JokeManager.self.GetJokeList(_currentInedx - 1, page => 
+				JokeManager.self.GetJokeList(_currentIndex - 1, page => 
 					{
 						list = JokeManager.self.JokeDataDic[page];
 						if(list.Count > 0)
 						{
-							_currentInedx = page;
+							_currentIndex = page;
 							UpdateJokeListData(list);
 						}
 					}
@@ -281,7 +281,7 @@ public class UI_Joke : MonoBehaviour {
 		scroll.enabled = true;
 		// Resetting y to 0 returns the list to its top after every page swap.
 		contentRT.anchoredPosition = new Vector2(contentRT.sizeDelta.x,0);
-		Debug.Log ("_currentInedx=" + _currentInedx);
+		Debug.Log ("_currentIndex=" + _currentIndex);
 		HideLoading ();
 		isUpdatingList = false;
 	}
@@ -399,7 +399,7 @@ public class UI_Joke : MonoBehaviour {
 
 		// Scrolls to the top before starting the same load a downward pull would.
 		_content.GetComponent<RectTransform> ().anchoredPosition = new Vector2(_content.GetComponent<RectTransform>().anchoredPosition.x,0);;
-        DownDrap();
+        DownDrag();
 	}
 
     public void Btn_Back()

@@ -22,8 +22,8 @@ public class UI_SkillPanel : MonoBehaviour {
 		// Items are built only once; later opens reuse the children already in content.
 		if (content.childCount > 0) {
 		} else {
-			// One item is made per value of HeroSkllDic, in the dictionary's enumeration order.
-			List<string> list = Configuration.HeroSkllDic.Values.ToList ();
+			// One item is made per value of HeroSkillDic, in the dictionary's enumeration order.
+			List<string> list = Configuration.HeroSkillDic.Values.ToList ();
 			for (int i = 0; i < list.Count; i++) {
 				GameObject g = Instantiate (Resources.Load ("Prefabs/UI/HeroEdit/UI_SkillItem") as GameObject, content, false);
 				g.GetComponent<UI_SkillItem> ().InitSkill (list[i]);

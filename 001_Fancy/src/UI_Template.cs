@@ -42,7 +42,7 @@ public class UI_Template : MonoBehaviour {
 	{
 		_selectName = bigPicName;
 		for (int i = 0; i < _itemList.Count; i++) {
-			if (_itemList [i]._cureData.bigPicName == bigPicName) {
+			if (_itemList [i]._curData.bigPicName == bigPicName) {
 				_select_img.transform.SetParent (_itemList [i].transform, false);
 				_select_img.transform.localPosition = Vector3.zero;
 				_select_img.SetActive (true);

@@ -7,7 +7,7 @@ public class UI_TemplateItem : MonoBehaviour {
 	public Image _title_img;
 
 	string _temp;
-	internal HeroTemplateData _cureData;
+	internal HeroTemplateData _curData;
 
 	// Use this for initialization
 	void Start () {
@@ -26,29 +26,29 @@ public class UI_TemplateItem : MonoBehaviour {
 
 	public void InitTemplate(HeroTemplateData data)
 	{
-		_cureData = data;
+		_curData = data;
 		LoadImage ();
 	}
 
 	void LoadImage()
 	{
-		if (_cureData != null) {
+		if (_curData != null) {
 			// The little picture is shown in the list; selecting passes bigPicName to the editor
 			// instead.
-			Sprite sp = Resources.Load (Configuration.HeroTempLittle + _cureData.littlePicName, typeof(Sprite)) as Sprite;
+			Sprite sp = Resources.Load (Configuration.HeroTempLittle + _curData.littlePicName, typeof(Sprite)) as Sprite;
 			_temp_img.sprite = sp;
 
-			Sprite sp2 = Resources.Load (Configuration.HeroTempTitle + _cureData.tempTitle, typeof(Sprite)) as Sprite;
+			Sprite sp2 = Resources.Load (Configuration.HeroTempTitle + _curData.tempTitle, typeof(Sprite)) as Sprite;
 			_title_img.sprite = sp2;
 		}
 	}
 
 	public void Btn_Select()
 	{
-		if (_cureData == null) {
+		if (_curData == null) {
 			return;
 		}
 		// A null template makes the tap do nothing.
-		GetComponentInParent<UI_HeroEditCompile> ().SetTemp(_cureData.bigPicName);
+		GetComponentInParent<UI_HeroEditCompile> ().SetTemp(_curData.bigPicName);
 	}
 }

@@ -8,7 +8,7 @@ using System;
 public class YD_UIDragEvent : MonoBehaviour, IPointerClickHandler, IBeginDragHandler, IEndDragHandler {
 
 	public Action beginDragEvent;
-	public Action endDargEvent;
+	public Action endDragEvent;
 	public Action clickEvent;
 	public Action newHeadEvent;
 
@@ -80,7 +80,7 @@ public class YD_UIDragEvent : MonoBehaviour, IPointerClickHandler, IBeginDragHan
 		if (!_hasHead) {
 			return;
 		}
-		if (endDargEvent != null)
-			endDargEvent ();
+		if (endDragEvent != null)
+			endDragEvent ();
 	}
 }

@@ -60,9 +60,9 @@ namespace Fancy
         }
 
         //获取图片的路径
-        private void PickImageCallBack(string base64str)
+        private void PickImageCallBack(string path)
         {
-            StartCoroutine(loadImage(base64str));
+            StartCoroutine(loadImage(path));
         }
         //载入图片显示在Image上
         IEnumerator loadImage(string path)
