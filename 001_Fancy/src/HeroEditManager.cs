@@ -23,7 +23,7 @@ public class HeroEditManager:MonoBehaviour
 
     void Start()
     {
-        NativeAlbumAndCamera.Instance.CallBack_PickImage += GetHeadImgPath; ;
+        NativeAlbumAndCamera.Instance.CallBack_PickImage += GetHeadImgPath;
     }
 
     public void OnDisable()
@@ -33,8 +33,8 @@ public class HeroEditManager:MonoBehaviour
 
     public void WriteHeroEditeData()
     {
-        JsonData json = JsonMapper.ToJson(Configuration.HeroDataList);
-        FileTools.WriteNewFile(Configuration.GameDataPath + Configuration.HeroEditorDataTxt, json.ToString());
+        string json = JsonMapper.ToJson(Configuration.HeroDataList);
+        FileTools.WriteNewFile(Configuration.GameDataPath + Configuration.HeroEditorDataTxt, json);
     }
 
     public void GetHeadImgPath(string path)
@@ -51,16 +51,14 @@ public class HeroEditManager:MonoBehaviour
             Texture2D tex = www.texture;
             if (tex != null)
             {
-                byte[] bytes = tex.EncodeToPNG();
                 if (uiHeroEditCompile._curHeroData != null)
                 {
-                    string pngName =string.Empty;                                 
-                    pngName = "wz666"+System.DateTime.Now.ToString("yyyyMMddHHmmss")+".png";
+                    string pngName = "wz666"+System.DateTime.Now.ToString("yyyyMMddHHmmss")+".png";
                     if (_curHeadData == null)
                         _curHeadData = new HeroHeadData();
                     _curHeadData.head = pngName;
                     _curTex = tex;
-                    Sprite sp = Sprite.Create(tex, new Rect(0, 0, (tex.width), (tex.height)), new Vector2(0.5f, 0.5f));
+                    Sprite sp = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
                     isNewHeadTex = true;
                     if (sp != null)
                     {
@@ -88,7 +86,7 @@ public class HeroEditManager:MonoBehaviour
             Texture2D tex = www.texture;
             if (tex != null)
             {
-                Sprite spp = Sprite.Create(tex, new Rect(0, 0, (tex.width), (tex.height)), new Vector2(0.5f, 0.5f));             
+                Sprite spp = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));             
                 if (spp != null)
                 {
                     if (sp != null)

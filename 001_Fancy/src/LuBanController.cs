@@ -252,7 +252,7 @@ public class LuBanController : MonoBehaviour
 		if (stickersContainer.selectedSticker != null) {
 			stickersContainer.selectedSticker.SetStickerImage (sprite);
 		} else {
-			GameObject stickerGO = Instantiate (stickerPrefab) as GameObject;
+			GameObject stickerGO = Instantiate (stickerPrefab);
 			// Parented to the photo so it moves and crops with it; scale is reset because
 			// reparenting can change it.
 			stickerGO.transform.parent = photo.transform;
@@ -400,7 +400,7 @@ public class LuBanController : MonoBehaviour
 		GameObject nativeAndCam = GameObject.Find ("NativeAlbumAndCamera");
 		if (nativeAndCam == null) {
 			GameObject nativeAndCamPrefab = Resources.Load ("Prefabs/Common/NativeAlbumAndCamera") as GameObject;
-			nativeAndCam = Instantiate (nativeAndCamPrefab) as GameObject;
+			nativeAndCam = Instantiate (nativeAndCamPrefab);
 			nativeAndCam.name = "NativeAlbumAndCamera";
 			nativeAndCam.transform.SetParent (transform.parent);
 		}
@@ -467,9 +467,7 @@ public class LuBanController : MonoBehaviour
 	Sprite ConvertTextureToSprite (Texture2D texture)
 	{
 		if (texture != null) {
-			Sprite sprite = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2 (.5f, .5f));
-
-			return sprite;
+			return Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2 (.5f, .5f));
 		}
 		return null;
 	}

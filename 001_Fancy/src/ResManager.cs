@@ -156,8 +156,7 @@ public class ResManager
             var presetList = new System.Collections.Generic.List<HeroData>();
             for (int i = 0; i < len; i++)
             {
-                var data = new HeroData ();
-                data = AnalysisHeroDataJson(jsonData[i]);
+                var data = AnalysisHeroDataJson(jsonData[i]);
                 // Preset-type records are held back and appended after the rest. For example, file
                 // order P1, U1, P2, U2 gives U1, U2, P1, P2.
                 if (data.type == HeroType.Preset)
@@ -179,11 +178,10 @@ public class ResManager
     /// <summary>
     /// 解析Json数据成HeroData
     /// </summary>
-    /// <param name="jsondata">json数据</param>
+    /// <param name="data">json数据</param>
     /// <returns></returns>
-    private HeroData AnalysisHeroDataJson(JsonData jsondata)
+    private HeroData AnalysisHeroDataJson(JsonData data)
     {
-        var data = jsondata;
         // These nodes are read by direct indexing, so each record needs heroHead with posVec3,
         // rotVec3 and scaVec3, plus skill1 to skill4.
         var heroHead = data["heroHead"];//头部json数据

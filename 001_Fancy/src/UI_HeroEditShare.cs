@@ -70,16 +70,11 @@ public class UI_HeroEditShare : MonoBehaviour
         if (Configuration.HeroDataList.Contains (curData)) {
             count = count - 1;
         }
-        string str = string.Format ("我的第 <color=#DCFF00FF><size=70>{0}</size></color> 个英雄，快来和我一起开黑吧!", count.ToString ());
-        _top_tx.text = str;
+        _top_tx.text = string.Format ("我的第 <color=#DCFF00FF><size=70>{0}</size></color> 个英雄，快来和我一起开黑吧!", count);
     }
 
     void SetHeroHeadTemp(GameObject obj)
     {
-        if(copyObj != null)
-        {
-            copyObj = null;
-        }
         // Clones the editor's head under the card so that the card's picture matches the player's
         // current layout.
         copyObj = Instantiate (obj, _headTransform, false);

@@ -30,10 +30,9 @@ public class UI_HeroSaveItem : MonoBehaviour {
 	void LoadImg()
 	{
 		if (_curHeroData != null) {
-			string s = _curHeroData.template;
 			// The saved template names the big picture; the "_b" to "_l" swap gives the little
 			// picture's name, e.g. "x_b" becomes "x_l".
-			string _path = s.Replace ("_b", "_l");
+			string _path = _curHeroData.template.Replace ("_b", "_l");
 			Sprite sp = Resources.Load (Configuration.HeroTempLittle + _path, typeof(Sprite)) as Sprite;
 			// If the little picture is missing, the image is hidden so no blank sprite shows.
 			if (sp != null) {

@@ -106,7 +106,7 @@ public class UI_Joke : MonoBehaviour {
 		// Ten views are pooled; UpdateJokeListData only fills them when at least ten exist and
 		// indexes them by joke position, so a page longer than ten would index past the pool.
 		for (int i = 0; i < 10; i++) {
-			GameObject GO = GameObject.Instantiate (Resources.Load ("Prefabs/UI/Joke/JokeItem") as GameObject, _content, false) as GameObject;
+			GameObject GO = GameObject.Instantiate (Resources.Load ("Prefabs/UI/Joke/JokeItem") as GameObject, _content, false);
 			GO.transform.localScale = Vector3.one;
 
 			UI_JokeItem jokeitem = GO.GetComponent<UI_JokeItem> ();
@@ -398,7 +398,7 @@ public class UI_Joke : MonoBehaviour {
 		}
 
 		// Scrolls to the top before starting the same load a downward pull would.
-		_content.GetComponent<RectTransform> ().anchoredPosition = new Vector2(_content.GetComponent<RectTransform>().anchoredPosition.x,0);;
+		_content.GetComponent<RectTransform> ().anchoredPosition = new Vector2(_content.GetComponent<RectTransform>().anchoredPosition.x,0);
         DownDrag();
 	}
 

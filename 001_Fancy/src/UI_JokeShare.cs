@@ -50,7 +50,6 @@ public class UI_JokeShare : MonoBehaviour {
 	{
 		if (_shareData != null) 
 		{
-			string title = _shareData.title;
 			HandyShare.ShareWebContent (HandyShare.ShareTo.WeChatTimeline, _shareData.title, _shareData.sec, "http://www.jokes.example:666/share/" + _shareData.id, Configuration.GameDataPath + Configuration.shareIcon);
 			Hide();
 		}

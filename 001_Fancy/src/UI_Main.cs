@@ -68,7 +68,7 @@ public class UI_Main : MonoBehaviour
             // EncodeToPNG needs iconTex to be readable.
             byte[] bytes = iconTex.EncodeToPNG();
 
-            System.IO.File.WriteAllBytes(Configuration.GameDataPath + Configuration.shareIcon, bytes);
+            System.IO.File.WriteAllBytes(shareIconPath, bytes);
         }
     }
 }

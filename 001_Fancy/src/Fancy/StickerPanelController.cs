@@ -107,14 +107,14 @@ namespace Fancy
             GameObject scroll = scrolls[index.groupNum];
             GameObject scrollContent = scroll.GetComponentInChildren<GridLayoutGroup>().transform.gameObject;
 
-            GameObject stickerCell = Instantiate(_item) as GameObject;
+            GameObject stickerCell = Instantiate(_item);
             stickerCell.transform.SetParent(scrollContent.transform);
 
             //设置cell位置
             int i = index.index;
             // Cells are laid out four to a row. For example, index 5 goes to column 1, row 1,
             // which is (270, 270), before the GridLayoutGroup rearranges them.
-            Vector3 position = new Vector3((float)(i % 4) * _cellSize.x, (float)(i / 4) * _cellSize.y, 0f);
+            Vector3 position = new Vector3(i % 4 * _cellSize.x, i / 4 * _cellSize.y, 0f);
             stickerCell.transform.localPosition = position;
             stickerCell.GetComponent<RectTransform>().sizeDelta = _cellSize;
             stickerCell.transform.localScale = Vector3.one;
