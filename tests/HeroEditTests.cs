@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
-/// <summary>Jobs 4 to 7 from the player: hero list, editor, portrait and share card.</summary>
+/// <summary>From the player: hero list, editor, portrait and share card.</summary>
 public class HeroEditTests
 {
     const string Go = "call UI_Main.Btn_GoHeroEdite", Ed = "Canvas/UI_HeroEditCompile/", Head = Ed + "HeadData/Head";
@@ -41,7 +41,7 @@ public class HeroEditTests
     }
 
     [Fact]
-    public void Job4_ListAddOpenAndDeleteAfterConfirm()
+    public void ListAddOpenAndDeleteAfterConfirm()
     {
         var p = new Player();
         Directory.CreateDirectory(p.DataPath);
@@ -61,7 +61,7 @@ public class HeroEditTests
     }
 
     [Fact]
-    public void Job5_EditSaveResetAndBack()
+    public void EditSaveResetAndBack()
     {
         var p = new Player();
         var s = Shows(p.Run("Main", Cmds(Go, Add, Save, "show", Close, "call UI_HeroEditCompile.Btn_ShowTemp", Temp("TempBig", 2), Save, "show", Close,
@@ -89,7 +89,7 @@ public class HeroEditTests
     }
 
     [Fact]
-    public void Job6_PortraitTakenMovedSavedRestoredAndReplaced()
+    public void PortraitTakenMovedSavedRestoredAndReplaced()
     {
         var p = WithPhoto();
         var s = Shows(p.Run("Main", Go, Add, $"click {Head}", "show", Close, Temp("TempLittle", 1), Type("Name", "关羽"), $"click {Head}", "show",
@@ -121,7 +121,7 @@ public class HeroEditTests
     }
 
     [Fact]
-    public void Job7_ShareCardCapturedSharedSavedAndBack()
+    public void ShareCardCapturedSharedSavedAndBack()
     {
         var p = WithPhoto();
         string card = Ed + "UI_HeroEditShare/Head/HeadData(Clone)/Head", tex = Path.Combine(p.DataPath, "ShareTex.png");

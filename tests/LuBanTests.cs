@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 8 (photo sticker editor) and 9 (NativeCamera screen), run in the player as a user does.</summary>
+/// <summary>The photo sticker editor and the NativeCamera screen, run in the player as a user does.</summary>
 public class LuBanTests
 {
     const string Panel = "Canvas/LuBan/StickerPanel", Sticker = "Canvas/LuBan/Photo/sticker(Clone)";

@@ -15,7 +15,7 @@ public class MenuAndJokeTests
         finally { server.Kill(); }
     }
 
-    /// <summary>Job 1: the splash gets a token from the server, then Main opens and gets its own.</summary>
+    /// <summary>The splash gets a token from the server, then Main opens and gets its own.</summary>
     [Fact]
     public void LogoGetsTokenAndOpensMain()
     {
@@ -25,7 +25,7 @@ public class MenuAndJokeTests
         Assert.Contains("\nCanvas\n  UI_Main\n", output);
     }
 
-    /// <summary>Job 2: guide once, share icon once, saved heroes, quit on yes, banner, and the three menu buttons.</summary>
+    /// <summary>Main: guide once, share icon once, saved heroes, quit on yes, banner, and the three menu buttons.</summary>
     [Fact]
     public void MainMenuFirstRunAndNextStart()
     {
@@ -52,7 +52,7 @@ public class MenuAndJokeTests
         Assert.Matches("\nUI_Joke\n[\\s\\S]*\n0\n[\\s\\S]*\n  LuBan\n", next);
     }
 
-    /// <summary>Job 3: page 1 and 2 from the server, page 1 again from the cache, big picture, share, the back key saves the newest page.</summary>
+    /// <summary>Joke feed: page 1 and 2 from the server, page 1 again from the cache, big picture, share, the back key saves the newest page.</summary>
     [Fact]
     public void JokeFeedPagesShareBigPictureAndBack()
     {
@@ -108,7 +108,7 @@ public class MenuAndJokeTests
         Assert.DoesNotMatch("Sec \"[^\"]", output);
     }
 
-    /// <summary>Job 10: ShareManager reaches the QQ and WeChat share stand-ins with ShareAndroidUtils' arguments.</summary>
+    /// <summary>ShareManager reaches the QQ and WeChat share stand-ins with ShareAndroidUtils' arguments.</summary>
     [Fact]
     public void ShareManagerSharesWebPages()
     {
@@ -123,7 +123,7 @@ public class MenuAndJokeTests
 [Collection("engine")]
 public class MenuAndJokeInProcessTests
 {
-    /// <summary>Job 11: each BNetDebug level prints one prefixed line with its level mark.</summary>
+    /// <summary>Each BNetDebug level prints one prefixed line with its level mark.</summary>
     [Fact]
     public void BNetDebugPrefixesEachLevel()
     {
